@@ -1,0 +1,7 @@
+/// <summary>
+/// Callback for an implementer to run once its animation finishes.
+/// </summary>
+public interface IOnEndAnimation
+{
+    void OnEndAnimation();
+}
