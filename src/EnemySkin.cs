@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EnemySkin : MonoBehaviour
+{
+    public List<SpriteRenderer> skinParts;
+}

@@ -1,0 +1,7 @@
+public class Globals
+{
+    /// <summary>
+    /// Mode is Non until a mode is chosen.
+    /// </summary>
+    public SinglePlayerGameData gameData = new SinglePlayerGameData();
+}

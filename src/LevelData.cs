@@ -1,0 +1,6 @@
+[System.Serializable]
+public class LevelData
+{
+    public int absoluteLevelId;
+    public int worldId;
+}

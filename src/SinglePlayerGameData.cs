@@ -1,0 +1,5 @@
+public class SinglePlayerGameData
+{
+    public GameMode Mode { get; set; }
+    public LevelData LevelData { get; set; }
+}
