@@ -168,7 +168,7 @@ public class KillingSpreeGameController : MonoBehaviour
         if (nextTarget == KillingSpreeSpawnTargetType.DoubleEnemy)
         {
             // Не заспавнить 2 цели после убийства игроком одной из этих целей (нехватает патронов)
-            dontSpawnNextTargetOnKill = enemiesDisappearedCount + 2;
+            dontSpawnNextTargetOnKill = enemiesDisappearedCount + 1;
             targetSpawnsManager.GetRandomEnemySpawn().SpawnEnemy(targetStayTime);
             targetSpawnsManager.GetRandomEnemySpawn().SpawnEnemy(targetStayTime);
             return;

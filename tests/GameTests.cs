@@ -56,14 +56,14 @@ public class GameTests
     }
 
     [Fact]
-    public void TargetsFollowTheSequenceAndOnlyTheFirstOfAPairBringsTheNext()
+    public void TargetsFollowTheSequenceAndOnlyTheLastOfAPairBringsTheNext()
     {
         Run("wait 0.8");
         Assert.Equal((1, 0), (Enemies, Hostages));
         Run("wait 2.5");
         Assert.Equal((1, 1), (Enemies, Hostages));
         KillAll(2);
-        Assert.Equal(2, Enemies);
+        Assert.Equal(1, Enemies);
         KillAll(1);
         Assert.Equal(1, Enemies);
         KillAll(1);
