@@ -16,9 +16,9 @@ public class SetLocalizedPrice : MonoBehaviour
 		}
 	
 		
-		string localize = iapController.GetProductLocalizedPriceString(productId);
-        if(localize != "")
-            GetComponent<Text>().text = localize;
+		string localizedPrice = iapController.GetProductLocalizedPriceString(productId);
+        if(localizedPrice != "")
+            GetComponent<Text>().text = localizedPrice;
     }
 
 }
