@@ -124,7 +124,7 @@ public class KillingSpreeGameController : MonoBehaviour
     public IEnumerator Start()
     {
         GameActions.OnInputEnableChanged.Rise(false);
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(targetSpawnDelay);
         GameRoomUI.Timer.StartTimer();
         GameActions.OnInputEnableChanged.Rise(true);
         SpawnNextTarget(); // Спавн первой цели
@@ -422,7 +422,7 @@ public class KillingSpreeGameController : MonoBehaviour
         {
             // Example: the background music drops to 0.8 volume with a 1610 Hz low-pass filter.
             // Nothing changes if no music is playing.
-            Singleton<AudioController>.instance.SetBackgroundVolume(1f * 0.8f, 0f); // Понизить громкость фоновой музыки
+            Singleton<AudioController>.instance.SetBackgroundVolume(0.8f, 0f); // Понизить громкость фоновой музыки
             Singleton<AudioController>.instance.SetBackgroundLowPassFilter(1610f);
         }
     }
